@@ -110,8 +110,8 @@ class Antenna
 		// New type slots are filled with -1 so they start out free.
 		m_t = QUABEREXLib.arrayresize(m_t, n, -1);
 		m_z = QUABEREXLib.arrayresize(m_z, n);
-		m_y = QUABEREXLib.abh(m_y, n);
-		m_x = QUABEREXLib.abh(m_x, n);
+		m_y = QUABEREXLib.arrayresize(m_y, n);
+		m_x = QUABEREXLib.arrayresize(m_x, n);
 	}
 
 	/// z, y, xを探して返す

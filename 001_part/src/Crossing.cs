@@ -140,10 +140,10 @@ class Crossing
 		adn[si] = 1;
 		// dn is the time band being expanded; the start is 1 so that 0 can mean not reached.
 		int dn = 1;
-		int an = int.MaxValue;
 
 		// 到着地点に辿り着くまでループ
 		while(adn[di] == 0) {
+			int an = int.MaxValue;
 			// ●とマーキングされた交差点すべてに対して
 			for (int n=0; n<size(); ++n) {
 				// an collects the smallest time above the current band, which becomes the next
@@ -164,7 +164,7 @@ class Crossing
 				}
 			}
 			// No larger time was found, so nothing more is reachable and the loop stops.
-			if (dn == an)
+			if (an == int.MaxValue)
 				break;
 			dn = an;
 		}
@@ -212,6 +212,8 @@ class Crossing
 		int d4 = d / 90;
 		int my = m_my[n];
 		int mx = m_mx[n];
+		// No neighbour until the scan meets one, so a dead end leaves -1.
+		setNI(n, d / 90, -1);
 
 		//dirn = DOWN or UP or LEFT or RIGHT
 		while(d4 >= 0) {

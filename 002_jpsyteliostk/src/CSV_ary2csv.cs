@@ -14,5 +14,20 @@ namespace jp.sytelio.stk
 			[MarshalAs(UnmanagedType.LPStr)] 
 			System.Text.StringBuilder	lpFileName
 			);
+
+		//書込み
+		[DllImport("ary2csv.dll", EntryPoint="?CSV_WriteLine@@YAHPAXPAPBDH@Z", CharSet=CharSet.Ansi)]
+		public static extern int CSV_WriteLine(
+			IntPtr	hFile,
+			[MarshalAs(UnmanagedType.LPArray, ArraySubType=UnmanagedType.LPStr)] 
+			string[]	lpAry,
+			int	nAry
+			);
+
+		//終了
+		[DllImport("ary2csv.dll", EntryPoint="?CSV_CloseFile@@YAHPAX@Z")]
+		public static extern int CSV_CloseFile(
+			IntPtr	hFile
+			);
 	}
 }
