@@ -1,8 +1,13 @@
+using System;
+using System.Diagnostics;
 using System.IO;
 using System.Text;
 using System.Windows.Forms;
 using System.Xml;
+using freetrain.contributions.others;
+using freetrain.framework.plugin;
 using freetrain.world;
+using freetrain.world.rail;
 using jp.sytelio.file.csv;
 using jp.sytelio.file.dxf;
 using jp.sytelio.file.xml;
@@ -25,10 +30,13 @@ public class Part002Tests
 	[Fact]
 	public void MergeMenuAddsTheItemToTheSecondTopMenu()
 	{
+		// As the host does: the class that plugin.xml names, made from its element.
 		XmlDocument doc = new XmlDocument();
-		doc.LoadXml("<contribution id='c3dview'/>");
+		doc.Load("plugins/jp.sytelio.stk/plugin.xml");
+		XmlElement e = (XmlElement) doc.SelectSingleNode("//contribution");
+		MenuContribution c = (MenuContribution) Activator.CreateInstance(Type.GetType(e.GetAttribute("class"), true), e);
 		MainMenu menu = new MainMenu(new[] { new MenuItem("ファイル"), new MenuItem("表示") });
-		new C3DView(doc.DocumentElement).mergeMenu(menu);
+		c.mergeMenu(menu);
 		Assert.Empty(menu.MenuItems[0].MenuItems);
 		Assert.Equal("前面展望のようなもの", menu.MenuItems[1].MenuItems[0].Text);
 	}
@@ -50,5 +58,35 @@ public class Part002Tests
 
 		StationToCSV.exec(CSV_ary2csv.CSV_CreateFile_WRITE(new StringBuilder(fn)));
 		Assert.Equal("駅,300,300,200\n", File.ReadAllText(fn + ".csv"));
+	}
+
+	static Train train(CarState.Placed[] places, params string[] types)
+	{
+		Train.TrainCar[] cars = new Train.TrainCar[types.Length];
+		for (int i=0; i<types.Length; ++i)
+			cars[i] = new Train.TrainCar { type = new Contribution(types[i]), state = places[i] };
+		return new Train(cars);
+	}
+
+	static CarState.Placed place(int x, int y, int z, int d)
+	{
+		return new CarState.Placed { location = new Location(x, y, z), direction = new Direction(d) };
+	}
+
+	[Fact]
+	public void FeedSendsEveryPlacedCarFromTailToHead()
+	{
+		TrainGroup root = new TrainGroup(), nested = new TrainGroup();
+		// car.red and car.blue are the first two lines of list.txt; car.green is not listed.
+		root.items.Add(train(new[] { place(2, 1, 2, 2), place(1, 1, 2, 3) }, "car.blue", "car.green"));
+		root.items.Add(train(new CarState.Placed[] { null }, "car.red"));
+		nested.items.Add(train(new[] { place(0, 0, 1, 0) }, "car.blue"));
+		root.items.Add(nested);
+		Process pr = null;
+		C3DViewMain feed = new C3DViewMain(ref pr, null, 2, 1);
+		feed.readPlugin();
+		string ms = "t=0";
+		feed.addTrain(ref ms, root);
+		Assert.Equal("t=0,p=0;300;100;200;315,p=1;500;100;200;0,p=1;100;300;0;90", ms);
 	}
 }
