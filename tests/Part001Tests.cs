@@ -5,19 +5,16 @@ using Xunit;
 
 public class Part001Tests
 {
-	// Lays a map of my by mx cells; each crossing is laid and registered after the rest, so a
-	// scan only meets crossings already known.
+	// Lays a map of my by mx cells, then registers its crossings in order, so a scan may meet a
+	// crossing not registered yet.
 	static void lay(int my, int mx, params sbyte[] types)
 	{
 		Map.init(my, mx);
 		Crossing.resize(0);
-		for (int i=0; i<types.Length; ++i)
-			Map.m_aTyp[i] = Map.isRoadCross(types[i]) != 0 ? (sbyte) 12 : types[i];
+		Map.m_aTyp = types;
 		for (int i=0; i<types.Length; ++i) {
-			if (Map.isRoadCross(types[i]) != 0) {
-				Map.m_aTyp[i] = types[i];
+			if (Map.isRoadCross(types[i]) != 0)
 				Crossing.add(i / mx, i % mx);
-			}
 		}
 	}
 
@@ -214,8 +211,8 @@ public class Part001Tests
 	{
 		Map.init(1, 11);
 		Map.m_aTyp[10] = 36;
-		Route.init(0);
 		Route.m_max = 2;
+		Route.init(Route.m_max);
 		Route.m_timesc = 100000;
 		int r = Route.add(0, 0, 0, 10);
 		Assert.Equal(r, Route.add(0, 0, 0, 10));

@@ -240,10 +240,13 @@ class Crossing
 				int nn = (QUABEREXLib.abs(my - m_my[n]) + QUABEREXLib.abs(mx - m_mx[n])) * 2;
 				setNT(n, d / 90, nn);
 
-				// The reverse link is stored too, so one scan fills both crossings.
+				// The reverse link is stored too, so one scan fills both crossings; a crossing not
+				// registered yet gets it from its own scan when it is added.
 				d4 = (d4 + 2) & 3;
-				setNI(nf, d4, n);
-				setNT(nf, d4, nn);
+				if (nf >= 0) {
+					setNI(nf, d4, n);
+					setNT(nf, d4, nn);
+				}
 
 				break;
 			}

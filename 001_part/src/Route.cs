@@ -138,6 +138,9 @@ class Route
 	public static void init(int n)
 	{
 		m_sw = new short[n * 5];
+		// Every slot starts free.
+		for(int i = 0; i < n; i = i + 1)
+			remove(i);
 	}
 
 	public static byte isValid(int n)
