@@ -4,7 +4,7 @@ using System;
 /// Lays a street with four crossings and dead-end side roads, then prints the routes that
 /// Crossing finds on it.
 /// </summary>
-class Example001
+class TownExample
 {
 	static void Main()
 	{

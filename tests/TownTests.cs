@@ -3,7 +3,7 @@ using Xunit;
 // The stores are static, so the tests run one after another.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class Part001Tests
+public class TownTests
 {
 	// Lays a map of my by mx cells, then registers its crossings in order, so a scan may meet a
 	// crossing not registered yet.

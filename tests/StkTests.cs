@@ -14,7 +14,7 @@ using jp.sytelio.file.xml;
 using jp.sytelio.stk;
 using Xunit;
 
-public class Part002Tests
+public class StkTests
 {
 	// 3 by 2 cells, water at level 1, a hill of 3 at (2, 1), a north-south rail at level 2 with
 	// a station on it.
