@@ -141,7 +141,7 @@ public class TownTests
 		for (int i=0; i<7; ++i)
 			Assert.Equal(-1, Block.getDestination(3, 0));
 		Assert.Equal(7, Block.getDestination(3, 0));
-		Block.eraseDestiantion(7);
+		Block.eraseDestination(7);
 		Assert.Equal(-1, Block.m_swaDH[3 * 8]);
 	}
 

@@ -110,7 +110,7 @@ class Block
 	/// <summary>
 	/// Clears every H and O slot of every block that holds di, leaving the slot -1.
 	/// </summary>
-	public static void eraseDestiantion(int di)
+	public static void eraseDestination(int di)
 	{
 		for(int n = size() * 8 - 1; n >= 0; n = n - 1) {
 			if(m_swaDH[n] == di)

@@ -304,13 +304,13 @@ class Map
 	public static float getZAngle(int my, int mx, float vy, float vx)
 	{
 		int z0 = getZ(my, mx);
-		int j1 = getZ(my, mx + 1);
+		int z2 = getZ(my, mx + 1);
 		int z1 = getZ(my + 1, mx);
-		int z2 = getZ(my + 1, mx + 1);
+		int z3 = getZ(my + 1, mx + 1);
 		// i1 is the rise from top edge to bottom edge and i2 from left edge to right edge, each
 		// summed over two corners.
-		int i1 = z1 + z2 - (z0 + j1);
-		int i2 = j1 + z2 - (z0 + z1);
+		int i1 = z1 + z3 - (z0 + z2);
+		int i2 = z2 + z3 - (z0 + z1);
 		return (float) ((double)i1 * vy + (double)i2 * vx);
 	}
 

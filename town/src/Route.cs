@@ -33,15 +33,15 @@ class Route
 			return -1;
 		if(n == size())
 			resize(n + 1);
-		int t_w = n * 5;
-		m_sw[t_w] = (short)fgy;
-		m_sw[t_w + 1] = (short)fgx;
-		m_sw[t_w + 2] = (short)tgy;
-		m_sw[t_w + 3] = (short)tgx;
+		int yx = n * 5;
+		m_sw[yx] = (short)fgy;
+		m_sw[yx + 1] = (short)fgx;
+		m_sw[yx + 2] = (short)tgy;
+		m_sw[yx + 3] = (short)tgx;
 		// Scheduled speed is the Manhattan distance * 320000 / m_timesc, cast to short; distance
 		// 10 with m_timesc 100000 gives 32. A result of 32767 would make the route read as
 		// removed.
-		m_sw[t_w + 4] = (short)((QUABEREXLib.abs(fgy - tgy) + QUABEREXLib.abs(fgx - tgx)) * 320000 /	m_timesc);
+		m_sw[yx + 4] = (short)((QUABEREXLib.abs(fgy - tgy) + QUABEREXLib.abs(fgx - tgx)) * 320000 /	m_timesc);
 		return n;
 	}
 
@@ -119,15 +119,15 @@ class Route
 
 	public static int getType(int n, int i) 
 	{
-		int by,bx;
+		int my,mx;
 
 		if(isValid(n) == 0)
 			return -1;
 		// i = 0 reads the from cell, i = 1 the to cell.
 		int yx = n * 5 + i * 2;
-		by = m_sw[yx];
-		bx = m_sw[yx + 1];
-		return Map.getTyp(by, bx);
+		my = m_sw[yx];
+		mx = m_sw[yx + 1];
+		return Map.getTyp(my, mx);
 	}
 
 	public static int getTYXAddress(int n)

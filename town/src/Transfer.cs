@@ -19,13 +19,13 @@ class Transfer
 	{
 		// Returns an existing transfer of the same type, endpoints and leading route indexes; only
 		// the first ra.Length slots are compared.
-		int n, m, yx, n2, yx2;
+		int n, m, yx, yx2;
 
 		for(n = 0; n < size(); n = n + 1) {
 			if(isValid(n) != 0 && typ == m_typ[n]) {
-				n2 = n * 4;
+				yx = n * 4;
 				yx2 = n * 8;
-				if(fgy == m_swaP[n2] && fgx == m_swaP[n2 + 1] && tgy == m_swaP[n2 + 2] && tgx == m_swaP[n2 + 3]) {
+				if(fgy == m_swaP[yx] && fgx == m_swaP[yx + 1] && tgy == m_swaP[yx + 2] && tgx == m_swaP[yx + 3]) {
 					for(m = 0; m < ra.Length; m = m + 1) {
 						if(ra[m] != m_swaR[yx2 + m])
 							break;
@@ -74,13 +74,13 @@ class Transfer
 
 	public static int countRoute(int n)
 	{
-		int n2, yx;
+		int yx2, m;
 
-		n2 = n * 8;
-		for(yx = 0; yx < 8; yx = yx + 1) {
+		yx2 = n * 8;
+		for(m = 0; m < 8; m = m + 1) {
 			// The first negative leg ends the list.
-			if(m_swaR[n2 + yx] < 0 )
-				return yx;
+			if(m_swaR[yx2 + m] < 0 )
+				return m;
 		}
 		return 8;
 	}
