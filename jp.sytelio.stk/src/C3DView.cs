@@ -201,8 +201,7 @@ namespace jp.sytelio.stk
 		/// </summary>
 		public int getDirectionIndex(Train.TrainCar tc){
 			CarState.Placed	_cp = (CarState.Placed)tc.state;
-			int	x = (int)_cp.direction.index;
-			return x;
+			return _cp.direction.index;
 		}
 
 		/// <summary>

@@ -129,12 +129,9 @@ class Crossing
 	// 交差点を結ぶ最小所用時間ルートを割り出す
 	public static int[] getTimeNeed(int si, int di)
 	{
-		int[] adn = null;
-		int[] anp = null;
-
 		// 初期化
-		adn = new int[size()];
-		anp = new int[size()];
+		int[] adn = new int[size()];
+		int[] anp = new int[size()];
 
 		// 開始点の所要時間を1としてマーキング
 		adn[si] = 1;
@@ -337,7 +334,6 @@ class Crossing
 
 	public static int size()
 	{
-		int n = m_my.Length;
-		return n;
+		return m_my.Length;
 	}
 }

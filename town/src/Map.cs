@@ -258,7 +258,7 @@ class Map
 		float f = z1 - z0;
 		// Linear blend between the two corners; y = 250 with corners 10 and 30 gives 10 + 20 * 50
 		// / 100 = 20.
-		return (float)((double)(f) * (double)j1 / 100 + (double)z0);
+		return (float)((double)f * j1 / 100 + z0);
 	}
 
 	// obtain height (horizontal separation)
@@ -272,7 +272,7 @@ class Map
 		int z2 = getZ(gy, gx+1);
 		int j2 = x - gx * 100;
 		float f = z2 - z0;
-		return (float)((double)(f) * (double)j2/100 + (double)z0);
+		return (float)((double)f * j2/100 + z0);
 	}
 
 	// obtain height
@@ -406,7 +406,7 @@ class Map
 		// ones are not checked.
 		if(my > m_my || mx > m_mx)
 			return;
-		m_aSLv[my * (m_mx + 1) + mx] = (short) v;
+		m_aSLv[my * (m_mx + 1) + mx] = v;
 	}
 
 	// set road direction

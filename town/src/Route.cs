@@ -54,11 +54,9 @@ class Route
 
 	public static int[] getRYX(int n, int ms)
 	{
-		int[] ra = null;
-
 		if(n < 0 || size() <= n)
 			return null;
-		ra = new int[2];
+		int[] ra = new int[2];
 		// Grid cells are scaled by 100 and offset by the sign-based step for ms.
 		ra[0] = m_sw[n * 5] * 100 + getVY(n, ms);
 		ra[1] = m_sw[n * 5 + 1] * 100 + getVX(n, ms);

@@ -64,9 +64,7 @@ class Transfer
 
 	public static int add(int typ, int fgy, int fgx, int tgy, int tgx, int st0, int st1)
 	{
-		int[] ra = null;
-		
-		ra = new int[2];
+		int[] ra = new int[2];
 		ra[0] = st0;
 		ra[1] = st1;
 		return add(typ, fgy, fgx, tgy, tgx, ra);
@@ -211,7 +209,7 @@ class Transfer
 		for(int n2 = 0; n2 < 8; n2 = n2 + 1) {
 			// Marks the routes first while m_typ is still valid, so a route still held here is
 			// kept by removeRoute's own check.
-			removeRoute((int)m_swaR[n * 8 + n2]);
+			removeRoute(m_swaR[n * 8 + n2]);
 		}
 		m_typ[n] = -1;
 	}

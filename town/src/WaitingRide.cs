@@ -55,8 +55,7 @@ class WaitingRide
 
     public int size()
     {
-        int n = m_swT.Length;
-        return n;
+        return m_swT.Length;
     }
 
 }
